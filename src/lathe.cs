@@ -246,8 +246,6 @@ namespace RennoRel
             for (int i = 0; i < LatheToolData.Count; i++)
             {
                 CadData obj = (CadData)LatheToolData[i];
-                // The shape's coordinates are written back into the stored object itself, so the
-                // drawn position builds on whatever values it already holds.
                 obj.Line = 1;
                 obj.Xs = Cx + obj.Xs;
                 obj.Ys = Cy + obj.Ys;
