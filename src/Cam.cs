@@ -95,10 +95,7 @@ namespace RennoRel
 		/// </summary>
 		public static string setFormat(double value)
 		{
-			value = Math.Round(value,3);
-			// -0 is written without its sign.
-			if(value == 0) value = 0;
-			return value.ToString("0.0##",CultureInfo.InvariantCulture);
+			return Math.Round(value,3).ToString("0.0##",CultureInfo.InvariantCulture);
 		}
 
 		public static string setFormatF(float feed)
