@@ -225,8 +225,9 @@ namespace RennoRel
 						double r = Call.lCall(ld.Xs,ld.Ys,ld.Cx,ld.Cy);
 						double d = r*r - (yc-ld.Cy)*(yc-ld.Cy);
 						if(d < 0) continue;
-						if(ClassCad.onArc(ld,ld.Cx+Math.Sqrt(d),yc)) xList.Add(ld.Cx+Math.Sqrt(d));
-						if(ClassCad.onArc(ld,ld.Cx-Math.Sqrt(d),yc)) xList.Add(ld.Cx-Math.Sqrt(d));
+						d = Math.Sqrt(d);
+						if(ClassCad.onArc(ld,ld.Cx+d,yc)) xList.Add(ld.Cx+d);
+						if(ClassCad.onArc(ld,ld.Cx-d,yc)) xList.Add(ld.Cx-d);
 					}
 				}
 				xList.Sort();
