@@ -825,7 +825,7 @@ namespace RennoRel
 						tlist1.Add(ld);
 						continue;
 					}
-					if(Call.chkEps(ld.Ys,ld.Ye)) {
+					if(!chk && Call.chkEps(ld.Ys,ld.Ye)) {
 						chk = true;
 						ListData ld1 = (ListData)tlist[i];
 						if(ld.Patern==1) {//直線の場合
@@ -1019,7 +1019,7 @@ namespace RennoRel
 						tlist1.Add(ld);
 						continue;
 					}
-					if(Call.chkEps(ld.Xs,ld.Xe)) {
+					if(!chk && Call.chkEps(ld.Xs,ld.Xe)) {
 						chk = true;
 						ListData ld1 = (ListData)tlist[i];
 						if(ld.Patern==1) {//直線の場合

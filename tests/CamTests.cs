@@ -157,5 +157,32 @@ namespace RennoRel.Tests
 			Assert.Equal(nc("G00X24.0Z2.0","G01X25.0Z0.0F100.0","Z-2.0","X24.0","Z0.0F200.0","X23.0F100.0","Z-2.0","X24.0",
 				"X25.0","Z-6.0","X24.0","Z-2.0F200.0","X23.0F100.0","Z-6.0","X24.0","F200.0","G00Z2.0"),Job.run());
 		}
+
+		[Fact]
+		public void FlatSegmentsAfterTheBottomStayOnSideTwo()
+		{
+			// A shoulder beyond a radial groove, and a face below a face groove.
+			Job.clear();
+			Job.step("[MIZO]",1);
+			Job.add(1,1,-16,14,-16,8);
+			Job.add(1,1,-16,8,-20,8);
+			Job.add(1,1,-20,8,-20,14);
+			Job.add(1,1,-20,14,-30,14);
+			Job.mark(1,23,-18,16);
+			Job.mark(1,24,2,18);
+			Assert.Equal(nc("G00X32.0Z-18.0","G01X28.0Z-17.5F50.0","X16.0F100.0","Z-18.0","X32.0F200.0",
+				"X28.0Z-28.5F50.0","Z-18.5F100.0","X16.0","Z-18.0","X32.0F200.0","G00X36.0Z2.0"),Job.run());
+
+			Job.clear();
+			Job.step("[MIZO]",1,houkou:2);
+			Job.add(1,1,0,14,-6,14);
+			Job.add(1,1,-6,14,-6,10);
+			Job.add(1,1,-6,10,0,10);
+			Job.add(1,1,0,10,0,4);
+			Job.mark(1,23,2,12);
+			Job.mark(1,24,2,12);
+			Assert.Equal(nc("G00X24.0Z2.0","G01X25.0Z0.0F50.0","Z-6.0F100.0","X24.0","Z2.0F200.0",
+				"X11.0Z0.0F50.0","X23.0F100.0","Z-6.0","X24.0","Z2.0F200.0"),Job.run());
+		}
 	}
 }
