@@ -1,7 +1,6 @@
 using System;
 using NcLibrary;
 using System.IO;
-using RennoRel.Properties;
 using System.Text;
 using System.Windows.Forms;
 using System.Collections.Specialized;
@@ -234,7 +233,7 @@ namespace RennoRel
         /// <param name="gr"></param>
         /// <param name="x"></param>
         /// <param name="y"></param>
-        public static void ViewToolImage(System.Drawing.Graphics gr, int x, int y)
+        public static void ViewToolImage(Graphics gr, int x, int y)
         {
             float Cx = 0;
             float Cy = 0;
@@ -272,23 +271,23 @@ namespace RennoRel
         internal static Color getToolColor(byte color)
         {
             if(color == 0)
-                return System.Drawing.Color.Black;
+                return Color.Black;
             else if(color == 1)
-                return System.Drawing.Color.Blue;
+                return Color.Blue;
             else if (color == 2)
-                return System.Drawing.Color.Red;
+                return Color.Red;
             else if (color == 3)
-                return System.Drawing.Color.Fuchsia;
+                return Color.Fuchsia;
             else if (color == 4)
-                return System.Drawing.Color.Green;
+                return Color.Green;
             else if (color == 5)
-                return System.Drawing.Color.Aqua;
+                return Color.Aqua;
             else if (color == 6)
-                return System.Drawing.Color.Yellow;
+                return Color.Yellow;
             else if (color == 7)
-                return System.Drawing.Color.Wheat;
+                return Color.Wheat;
             // Colour numbers above 7 fall back to black, the same as 0.
-            return System.Drawing.Color.Black;
+            return Color.Black;
         } 
         #endregion
     }
