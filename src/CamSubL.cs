@@ -26,7 +26,6 @@ namespace RennoRel
 		private bool para1 = false,para2 = false,para3 = false,para4 = false;
 		private string mizoTool2 = "";
 		private bool backMode = true;
-		private T2DdataI tempPoint = new T2DdataI(0,0,0,0);
 
 		private T2Ddata getDataStPoint(ListData ld)
 		{
@@ -556,11 +555,10 @@ namespace RennoRel
 				if(downend > ld3.Ye) downend = ld3.Ye;
 			}
 
-			int kensuu = 0;
 			// Number of roughing levels. For example, a height of 10 with pitch 2 gives 6 levels.
 			// The sign of araPit then sets the stepping direction. The field is reloaded by
 			// setTopData for each step, so this negation does not carry over.
-			kensuu = (int)((upend-downend)/araPit) + 1;
+			int kensuu = (int)((upend-downend)/araPit) + 1;
 			double tmpSign;
 			if((backMode&&Lathe.LatheTPatrn != 1)||(!backMode&&Lathe.LatheTPatrn == 1)) {
 				tmpSign = upend;
@@ -571,9 +569,8 @@ namespace RennoRel
 				tmpSign = downend;
 				cy3 = upend;
 			}
-			int point = 0;
 			//使用する荒取りの図形を作る
-			resultList = cam.subMENSAKU_Sub4(listArray,point,tmpSign,cy3,araPit,kensuu);
+			resultList = cam.subMENSAKU_Sub4(listArray,0,tmpSign,cy3,araPit,kensuu);
 			if(!para2) cam.atcOutPutLathe(ref atcEnd,atcSt);
 			cam.coolOutPut(cool1,cool2,cool3,false);
 			NcOutPut1(0,xAp,yAp,0);
@@ -961,7 +958,6 @@ namespace RennoRel
 					if(tm3.Patern==2) yKr4 = tm3.Ye;
 					ArrayList retList1 = new ArrayList();
 					ArrayList retList3 = new ArrayList();
-					double tmpYst1 = xAp;
 					double tmpXst1 = yKr4;
 					// Outside backMode the pitch is negated so that depth steps go in the mirrored
 					// direction.
@@ -1130,7 +1126,6 @@ namespace RennoRel
 					ArrayList retList1 = new ArrayList();
 					ArrayList retList3 = new ArrayList();
 					double tmpXst1 = xKr4;
-					double tmpYst1 = yAp;
 					xKr4 = xKr4 - araPit;
 					double tmpX2,tmpY2;
 					do {

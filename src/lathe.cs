@@ -109,7 +109,7 @@ namespace RennoRel
                 {
                     // The leading 16-bit header value is read only to step past it; the 32-bit
                     // record count that follows sets how many shapes are read.
-                    ushort temp = dr.ReadUInt16();
+                    dr.ReadUInt16();
                     uint dataCount = dr.ReadUInt32();
                     // Each record has a fixed layout: two bytes, nine doubles and a 32-bit group,
                     // 78 bytes in all. For example, a file with 3 records is 6 + 3 × 78 = 240
@@ -163,8 +163,7 @@ namespace RennoRel
             }
             for (int i = 0; i < KouteiItems.Count; i++)
             {
-                string tm = KouteiItems[i];
-                if (Value == tm)
+                if (Value == KouteiItems[i])
                 {
                     MessageBox.Show("リストに同じ名前の工程名があります。同一名は使用できないため設定をやり直してください。");
                     return false;
@@ -185,8 +184,7 @@ namespace RennoRel
 
             for (int i = 0; i < Cam.CamList.Count; i++)
             {
-                string str = Cam.CamList[i];
-                if (str == kName)
+                if (Cam.CamList[i] == kName)
                     No++;
             }
             string comt = "";
