@@ -211,9 +211,9 @@ namespace RennoRel
 		/// <summary>
 		/// Prepends the lead-in to the path. A first line is lengthened along its own direction by
 		/// aprIn. A first arc gets a tangent line of length aprIn added before it. A final move of
-		/// type ptarn from (x, y) to the resulting start is then inserted at index 0.
+		/// type patern from (x, y) to the resulting start is then inserted at index 0.
 		/// </summary>
-		private void setAprLineSt(ref ArrayList listline,byte ptarn,double x,double y)
+		private void setAprLineSt(ref ArrayList listline,byte patern,double x,double y)
 		{
 			ListData tmpLd = (ListData)listline[0];
 			double chokkaku;
@@ -248,16 +248,16 @@ namespace RennoRel
 			// tmpLd now describes the lead-in line, if one was added, so the approach ends at the
 			// start of the lead-in rather than at the contour.
 			if(tmpLd.Patern==2)
-				listline.Insert(0,new ListData(0,ptarn,x,y,tmpLd.Xe,tmpLd.Ye,0,0,0));
-			else listline.Insert(0,new ListData(0,ptarn,x,y,tmpLd.Xs,tmpLd.Ys,0,0,0));
+				listline.Insert(0,new ListData(0,patern,x,y,tmpLd.Xe,tmpLd.Ye,0,0,0));
+			else listline.Insert(0,new ListData(0,patern,x,y,tmpLd.Xs,tmpLd.Ys,0,0,0));
 		}
 
 		/// <summary>
 		/// Mirror of setAprLineSt at the path end: it adds a lead-out of length aprOut and then a
-		/// move of type ptarn to (x, y). It can be called twice in a row, and each call continues
+		/// move of type patern to (x, y). It can be called twice in a row, and each call continues
 		/// from the last element added.
 		/// </summary>
-		private void setAprLineEnd(ref ArrayList listline,byte ptarn,double x,double y)
+		private void setAprLineEnd(ref ArrayList listline,byte patern,double x,double y)
 		{
 			ListData tmpLd = (ListData)listline[listline.Count-1];
 			double chokkaku;
@@ -287,8 +287,8 @@ namespace RennoRel
 				}
 			}
 			if(tmpLd.Patern==2)
-				listline.Add(new ListData(0,ptarn,tmpLd.Xs,tmpLd.Ys,x,y,0,0,0));
-			else listline.Add(new ListData(0,ptarn,tmpLd.Xe,tmpLd.Ye,x,y,0,0,0));
+				listline.Add(new ListData(0,patern,tmpLd.Xs,tmpLd.Ys,x,y,0,0,0));
+			else listline.Add(new ListData(0,patern,tmpLd.Xe,tmpLd.Ye,x,y,0,0,0));
 		}
 
 		/// <summary>
@@ -559,18 +559,18 @@ namespace RennoRel
 			// The sign of araPit then sets the stepping direction. The field is reloaded by
 			// setTopData for each step, so this negation does not carry over.
 			int kensuu = (int)((upend-downend)/araPit) + 1;
-			double tmpSign;
+			double tmpYst;
 			if((backMode&&Lathe.LatheTPatrn != 1)||(!backMode&&Lathe.LatheTPatrn == 1)) {
-				tmpSign = upend;
+				tmpYst = upend;
 				cy3 = downend;
 				araPit = -araPit;
 			}
 			else {
-				tmpSign = downend;
+				tmpYst = downend;
 				cy3 = upend;
 			}
 			//使用する荒取りの図形を作る
-			resultList = cam.subMENSAKU_Sub4(listArray,0,tmpSign,cy3,araPit,kensuu);
+			resultList = cam.subMENSAKU_Sub4(listArray,0,tmpYst,cy3,araPit,kensuu);
 			if(!para2) cam.atcOutPutLathe(ref atcEnd,atcSt);
 			cam.coolOutPut(cool1,cool2,cool3,false);
 			NcOutPut1(0,xAp,yAp,0);
@@ -958,7 +958,7 @@ namespace RennoRel
 					if(tm3.Patern==2) yKr4 = tm3.Ye;
 					ArrayList retList1 = new ArrayList();
 					ArrayList retList3 = new ArrayList();
-					double tmpXst1 = yKr4;
+					double tmpYst1 = yKr4;
 					// Outside backMode the pitch is negated so that depth steps go in the mirrored
 					// direction.
 					if(!backMode) araPit = -araPit;
@@ -969,7 +969,7 @@ namespace RennoRel
 					// band of side 2 and steps one pitch deeper. It stops once the level passes
 					// the bottom Y taken from the last segment of side 1.
 					do {
-						retList3 = cam.subMENSAKU_Sub5X(resultList1,yKr4+araPit,yKr4,xKr3,tmpXst1,h7kuridasi);
+						retList3 = cam.subMENSAKU_Sub5X(resultList1,yKr4+araPit,yKr4,xKr3,tmpYst1,h7kuridasi);
 						for(int i=0;i<retList3.Count;i++)
 							retList1.Add(retList3[i]);
 						tm3 = (ListData)retList3[retList3.Count-1];
@@ -984,8 +984,8 @@ namespace RennoRel
 						// tm3 still holds the last segment of side 1 here, so both retract lines
 						// start from that side's end point.
 						retList1.Add(new ListData(0,1,tmpX2,tmpY2,xKr3,tmpY2,0,0,0));
-						retList1.Add(new ListData(0,9,tmpX2,tmpY2,xKr3,tmpXst1,0,0,0));
-						retList3 = cam.subMENSAKU_Sub5X(resultList2,yKr4+araPit,yKr4,xKr3,tmpXst1,!h7kuridasi);
+						retList1.Add(new ListData(0,9,tmpX2,tmpY2,xKr3,tmpYst1,0,0,0));
+						retList3 = cam.subMENSAKU_Sub5X(resultList2,yKr4+araPit,yKr4,xKr3,tmpYst1,!h7kuridasi);
 						for(int i=0;i<retList3.Count;i++)
 							retList1.Add(retList3[i]);
 						if(tm3.Patern==2) {
@@ -998,7 +998,7 @@ namespace RennoRel
 						}
 						retList1.Add(new ListData(0,1,tmpX2,tmpY2,xKr3,tmpY2,0,0,0));
 						yKr4 = yKr4 - araPit;
-						tmpXst1 = tmpY2;
+						tmpYst1 = tmpY2;
 						if((backMode&&yKr3>=yKr4)||(!backMode&&yKr3<=yKr4))
 							zikenchk = true;
 					} while(!zikenchk);
